@@ -5,7 +5,7 @@ using WeRec;
 using UnityEngine;
 
 /// <summary>
-/// Same frame hooks as WeRec_Android_Bind, but draw calls go through WeRec_Android and lifecycle
+/// Same frame hooks as WeRec_Android_Bind, but draw calls go through WeRec_Android_Bind and lifecycle
 /// events are only logged, not forwarded.
 /// </summary>
 public class WeRec_Android_Customize : MonoBehaviour
@@ -26,13 +26,13 @@ public class WeRec_Android_Customize : MonoBehaviour
 	
 	void OnPreRender()
     {
-        WeRec_Android.BeginDraw();
+        WeRec_Android_Bind.BeginDraw();
     }
 
     private IEnumerator OnPostRender()
     {
         yield return new WaitForEndOfFrame();
-        WeRec_Android.EndDraw();
+        WeRec_Android_Bind.EndDraw();
     }
 	
     /// <summary>
