@@ -100,6 +100,7 @@ public class WeRec_Android_Recorder : WeRecHelper.Recorder
 	 public override void setWerecRecordListener(WeRecRecordListener werecListener)
     {
         Debug.Log("werec: -------------set listener.-------------- " + werecListener);
+        this.werecListener = werecListener;
     }
 	
     /// <summary>
