@@ -38,7 +38,10 @@ public static class Player
             Execute(line);
     }
 
-    static void Execute(string line)
+    /// <summary>
+    /// Carries out one line of input; a wrong command prints an error line.
+    /// </summary>
+    public static void Execute(string line)
     {
         List<string> words = Regex.Matches(line, "\"([^\"]*)\"|(\\S+)").Select(m => m.Groups[1].Success ? m.Groups[1].Value : m.Value).ToList();
         if (words.Count == 0)

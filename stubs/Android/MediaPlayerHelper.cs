@@ -67,7 +67,7 @@ namespace com.zalderex.androidnativemusic
 
         public bool isPlaying() { return playing; }
 
-        public int getCurrentPosition() { return (int)(playing ? position + (Time.time - startedAt) * 1000 : position); }
+        public int getCurrentPosition() { return (int)Math.Round(playing ? position + (Time.time - startedAt) * 1000 : position); }
 
         public void seekTo(int millisec)
         {
