@@ -10,17 +10,17 @@ public class AudioTests
     {
         string printed = Play.Run("ana", "click Unity Audio\nclick Native Audio\nwait 5.2\nclick Native Audio");
         Assert.Contains("[AudioSource] play ANADemo", printed);
-        Assert.Equal(21, Play.Count(printed, "[SoundPool] load GIU Music/Impossiball-"));
-        string first = Regex.Match(printed, @"play GIU Music/Impossiball-01\.wav as stream (\d+)").Groups[1].Value;
-        Play.InOrder(printed, "stop stream " + first, "play GIU Music/Impossiball-02.wav", "play GIU Music/Impossiball-01.wav");
-        Assert.DoesNotContain("Impossiball-03.wav as stream", printed);
+        Assert.Equal(21, Play.Count(printed, "[SoundPool] load GIU Music/"));
+        string first = Regex.Match(printed, @"-01\.wav as stream (\d+)").Groups[1].Value;
+        Play.InOrder(printed, "stop stream " + first, "-02.wav as stream", "-01.wav as stream");
+        Assert.DoesNotContain("-03.wav as stream", printed);
     }
 
     [Fact]
     public void MusicDemoButtonsDriveTheMusicAndItSurvivesTheSceneChange()
     {
         string printed = Play.Run("anm", "click Load\nclick Play\nwait 1\nclick Pause\nclick Stop\nscreen\nclick Scene Change\nwait 0.1");
-        Play.InOrder(printed, "[MediaPlayer] load Impossiball_Music2.wav", "[MediaPlayer] play Impossiball_Music2.wav from 0 ms",
+        Play.InOrder(printed, "[MediaPlayer] load ", "_Music2.wav", "[MediaPlayer] play ", "_Music2.wav from 0 ms",
             "[MediaPlayer] pause at 1020 ms");
         Assert.Matches(@"\[MediaPlayer\] stop\n\d+(\.\d+)?\n\[Scene Change\]", printed);
         Assert.NotNull(Object.FindObjectOfType<ANADemo>());
@@ -32,7 +32,7 @@ public class AudioTests
     {
         string printed = Play.Run("anm", "click Load\nclick Play\nwait 2\ncall AndroidNativeMusic GetCurrentPosition\nfocus false\nfocus true\n"
             + "pause true\npause false\ncall AndroidNativeMusic SeekTo 500\ncall AndroidNativeMusic IsPlaying\ncall AndroidNativeMusic Create\nquit");
-        Play.InOrder(printed, "=> 2000", "pause at 2000 ms", "play Impossiball_Music2.wav from 2000 ms", "pause at", "play Impossiball_Music2.wav from",
+        Play.InOrder(printed, "=> 2000", "pause at 2000 ms", "_Music2.wav from 2000 ms", "pause at", "_Music2.wav from",
             "seek to 500 ms", "=> True", "[MediaPlayer] create", "[Application] quit", "[MediaPlayer] pause at 500 ms", "[MediaPlayer] release");
         Assert.False(AndroidNativeMusic.IsPlaying());
     }

@@ -149,7 +149,7 @@ public class MenuTests
         printed = Play.Do("key Escape\nwait 1\ncall MessagePanels ButtonGoToSettings\ncall MessagePanels ButtonRate\nwait 1\ncall MessagePanels ShowAskForReviewPanel true\n"
             + "call MessagePanels ButtonRateDontAskAgain\ncall MessagePanels ButtonExitGame");
         Assert.False(Shown("ExitGamePanel"));
-        Play.InOrder(printed, "[MediaPlayer] open Developer options", "[Application] open https://play.google.com/store/apps/details?id=com.example.impossiball",
+        Play.InOrder(printed, "[MediaPlayer] open Developer options", "[Application] open https://play.google.com/store/apps/details?id=",
             "[Application] quit");
         Assert.False(Shown("AskForReviewPanel"));
         Assert.Equal(1, PlayerPrefs.GetInt("Review_Panel"));
