@@ -96,6 +96,11 @@ public class AudioTests
             "[MediaPlayer] release", "[SoundPool] release pool");
         Assert.Equal(2, Play.Count(printed, "[MediaPlayer] load Music.wav"));
         Assert.DoesNotContain("UpB", printed);
+        Play.Run("menu", "");
+        EngineLoop.FindAny("UpB1").GetComponent<AudioSource>().clip = null;
+        printed = Play.Do("call GIUAudioPlayer Play UpB1\ncall GIUAudioPlayer Play Music false\ncall GIUAudioPlayer Pause Music false\npause true\npause false");
+        Assert.DoesNotContain("[SoundPool] play", printed);
+        Assert.Equal(1, Play.Count(printed, "[MediaPlayer] play"));
     }
 
     [Fact]
@@ -106,12 +111,13 @@ public class AudioTests
         {
             PlayerPrefs.SetInt("UsedCharacter", 23);
             PlayerPrefs.SetInt("SoundEnabled", 0);
-            Player.Run(new[] { "menu" }, new System.IO.StringReader("call GIUAudioPlayer Play UpA1\ncall GIUAudioPlayer Play Music false"));
+            Player.Run(new[] { "menu" }, new System.IO.StringReader("call GIUAudioPlayer Play UpA1\ncall GIUAudioPlayer Play Music false\npause true\npause false"));
         });
         Assert.Contains("load ZodiacUp4.wav", printed);
         Assert.DoesNotContain("UpA1", printed);
         Assert.DoesNotContain("Scratch", printed);
         Assert.DoesNotContain("[MediaPlayer] load", printed);
+        Assert.DoesNotContain("[MediaPlayer] play", printed);
     }
 
     [Fact]

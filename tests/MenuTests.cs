@@ -132,8 +132,10 @@ public class MenuTests
         Assert.True(Shown("ExitGameAndroidTVPanel"));
         Assert.False(Menu().InputActive);
         Assert.True(EngineLoop.FindAny("ExitGameAndroidTVPanel").GetComponent<AndroidTVSelector>().InputActive);
-        string printed = Play.Do("wait 1\nkey Return\nwait 0.1");
+        string printed = Play.Do("wait 1\nkey DownArrow\nwait 0.1\nkey Return\nwait 0.1");
+        Assert.Equal("Review", Selected());
         Assert.Contains("[UIButton] ExitNo state 1", printed);
+        Assert.DoesNotContain("[UIButton] Review state 1", printed);
         Assert.False(Shown("ExitGameAndroidTVPanel"));
     }
 

@@ -66,11 +66,11 @@ public class AndroidTVSelector : MonoBehaviour
     void Update()
     {
         // Follows the layer's input flag every frame, which overrides the values set in OnStart
-        // and below.
+        // and below; a non-root selector stays off while the message panel is shown, and a change
+        // takes input from the next frame, so the press that closed a panel is not read again.
         if (!notGuiLayer && actualLayer._inputEnabled != InputActive)
-            InputActive = actualLayer._inputEnabled;
-
-        if (InputActive) {
+            InputActive = actualLayer._inputEnabled && (root || !UnityMessagePanelController.Instance.showPanel);
+        else if (InputActive) {
             if (GIUInputController.Instance.InputActive(GIUInputController.ButtunType.Left, 0) && selectedItem!=null) {
                 float waitTime = 0;
                 if (selectedItem != null && selectedItem.nextButtons != null && selectedItem.nextButtons.LeftArrow != null)

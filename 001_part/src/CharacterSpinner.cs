@@ -26,6 +26,7 @@ public class CharacterSpinner : MonoBehaviour
 
     public void StartSpinning()
     {
+        StopSpinning();
         spinningCoroutine = SpinningCoroutine();
         StartCoroutine(spinningCoroutine);
     }

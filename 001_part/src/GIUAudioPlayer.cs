@@ -89,7 +89,7 @@ public class GIUAudioPlayer : MonoBehaviour {
 			AndroidNativeAudioPlayer.UnLoadAll();
 		}else
 		{
-			if(!AndroidNativeMusic.IsPlaying())
+			if(!AndroidNativeMusic.IsPlaying() && !pausedMusic && User.IsSoundEnabled)
 			{
 				AndroidNativeMusic.Play();
 				AndroidNativeMusic.appWentBackground = false;
@@ -135,9 +135,11 @@ public class GIUAudioPlayer : MonoBehaviour {
 		if(sound)
 		{
 			// Loads the clip before every play, so sounds outside the start-up set still play.
-			LoadExtraSound(audio);
 			if(audio.clip != null)
+			{
+				LoadExtraSound(audio);
 				AndroidNativeAudioPlayer.Play(audio.clip.name, audio.volume, 0, (audio.loop ? -1 : 0), audio.pitch);
+			}
 		}
 		else
 		{

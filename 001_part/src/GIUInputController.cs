@@ -91,9 +91,9 @@ public class GIUInputController : MonoBehaviour
 		while (true)
 		{
 			yield return null;
-			// Target equal to "null" is how Unity objects compare once destroyed, so a handler on
+			// Target equal to null is how Unity objects compare once destroyed, so a handler on
 			// a destroyed object is not called.
-			if (InputActive(ButtunType.Up, 2) && VerticalInputEvent != null && (VerticalInputEvent.Target == null || !VerticalInputEvent.Target.Equals("null")))
+			if (InputActive(ButtunType.Up, 2) && VerticalInputEvent != null && (VerticalInputEvent.Target == null || !VerticalInputEvent.Target.Equals(null)))
 			{
 				VerticalInputEvent();
 			}
@@ -102,7 +102,7 @@ public class GIUInputController : MonoBehaviour
 			{
 			}
 
-			if (InputActive(ButtunType.Down, 2) && VerticalInputEvent != null && (VerticalInputEvent.Target == null || !VerticalInputEvent.Target.Equals("null")))
+			if (InputActive(ButtunType.Down, 2) && VerticalInputEvent != null && (VerticalInputEvent.Target == null || !VerticalInputEvent.Target.Equals(null)))
 			{
 				VerticalInputEvent();
 			}

@@ -166,9 +166,10 @@ public class UnityMessagePanelController : MonoBehaviour
 		// While locked, ShowExitGamePanel does nothing until HideExitGamePanel(false) runs.
 		exitPanelLock = lockPanel;
 		exitGamePanel.gameObject.SetActive(false);
-		// Other panels stay blocked for 0.8 seconds after the exit panel hides.
+		// Other panels stay blocked for 0.8 seconds after the exit panel hides; one shown meanwhile
+		// keeps showPanel set.
 		yield return new WaitForSeconds(0.8f);
-		showPanel = false;
+		showPanel = tutorialPanel.gameObject.activeSelf || askForReviewPanel.gameObject.activeSelf || checkUseAwesomePanel.gameObject.activeSelf;
 	}
 
 	public void ButtonGoToSettings()

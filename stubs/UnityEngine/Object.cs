@@ -19,8 +19,8 @@ namespace UnityEngine
         public static bool operator ==(Object a, Object b) { return IsNull(a) ? IsNull(b) : !IsNull(b) && ReferenceEquals(a, b); }
         public static bool operator !=(Object a, Object b) { return !(a == b); }
         public static implicit operator bool(Object o) { return !IsNull(o); }
-        // The argument is taken as an Object, so a destroyed object equals null and any non-Object.
-        public override bool Equals(object other) { return this == (other as Object); }
+        // A destroyed object equals null; nothing equals an argument that is not an Object.
+        public override bool Equals(object other) { return (other == null || other is Object) && this == (other as Object); }
         public override int GetHashCode() { return base.GetHashCode(); }
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
