@@ -223,10 +223,13 @@ public class WeRec_Android_Bind : MonoBehaviour
     public static void ShowView() {
         AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"); 
-        deployGate = new AndroidJavaClass("com.belvalio.recordsdk.WeRecFloatView"); 
+        if (deployGate == null)
+            deployGate = new AndroidJavaClass("com.belvalio.recordsdk.WeRecFloatView"); 
         jo.Call("runOnUiThread", new AndroidJavaRunnable(delegate() { 
-            deployGate.CallStatic<AndroidJavaObject>("getInstance");
+            using (deployGate.CallStatic<AndroidJavaObject>("getInstance")) { }
         })); 
+        jo.Dispose();
+        jc.Dispose();
     }
 
     void Start()
@@ -343,6 +346,7 @@ public class WeRec_Android_Bind : MonoBehaviour
     {
         AndroidJavaClass VERSION = new AndroidJavaClass("android.os.Build$VERSION");
         int SDK_INT = VERSION.GetStatic<int>("SDK_INT");
+        VERSION.Dispose();
         return SDK_INT;
     }
 }
