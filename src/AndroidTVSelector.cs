@@ -170,7 +170,7 @@ public class AndroidTVSelector : MonoBehaviour
         {
             if (!selectedItem.nextButtons.isDirectNull)
             {
-                var goodItem = (AndroidTVSelectedItem)null;
+                AndroidTVSelectedItem goodItem = null;
                 if (Xpos != 0)
                 {
                     if (Xpos < 0)
@@ -229,20 +229,20 @@ public class AndroidTVSelector : MonoBehaviour
             }
         }
 
-        var goodItem = (AndroidTVSelectedItem)null;
-        var goddd = 10000f;
+        AndroidTVSelectedItem goodItem = null;
+        var nearestDistance = 10000f;
         foreach (var item in gameobjects)
         {
             if (item != null && item.gameObject.activeSelf)
             {
-                if (Mathf.Abs(item.transform.position.x - oldItem.transform.position.x) < goddd)
+                if (Mathf.Abs(item.transform.position.x - oldItem.transform.position.x) < nearestDistance)
                 {
                     if (right && !(oldItem.transform.position.x - item.transform.position.x < 0))
                         continue;
                     if (!right && !(oldItem.transform.position.x - item.transform.position.x > 0))
                         continue;
 
-                    goddd = Mathf.Abs(item.transform.position.x - oldItem.transform.position.x);
+                    nearestDistance = Mathf.Abs(item.transform.position.x - oldItem.transform.position.x);
                     goodItem = item;
                 }
             }
@@ -275,20 +275,20 @@ public class AndroidTVSelector : MonoBehaviour
             }
         }
 
-        var goodItem = (AndroidTVSelectedItem)null;
-        var goddd = 10000f;
+        AndroidTVSelectedItem goodItem = null;
+        var nearestDistance = 10000f;
         foreach (var item in gameobjects)
         {
             if (item != null && item.gameObject.activeSelf)
             {
-                if (Mathf.Abs(item.transform.position.y - oldItem.transform.position.y) < goddd)
+                if (Mathf.Abs(item.transform.position.y - oldItem.transform.position.y) < nearestDistance)
                 {
                     if (up && !(oldItem.transform.position.y - item.transform.position.y < 0))
                         continue;
                     if (!up && !(oldItem.transform.position.y - item.transform.position.y > 0))
                         continue;
 
-                    goddd = Mathf.Abs(item.transform.position.y - oldItem.transform.position.y);
+                    nearestDistance = Mathf.Abs(item.transform.position.y - oldItem.transform.position.y);
                     goodItem = item;
                 }
             }

@@ -149,13 +149,13 @@ public class GIUAudioPlayer : MonoBehaviour {
 			
 			if(tutorial)
 			{
-				float pos1 = CGame.gamelogic.ball.transform.position.x;
+				float ballPosition = CGame.gamelogic.ball.transform.position.x;
 				// Music position is divided by 100 and scaled by 0.33898306 to give a track x;
 				// 3000 gives about 10.17.
-				float pos2 = (float)AndroidNativeMusic.GetCurrentPosition()/100.0f * 0.33898306f;
+				float musicPosition = AndroidNativeMusic.GetCurrentPosition()/100.0f * 0.33898306f;
 				// Seeks only when ball and music drift more than 2 units apart, so small lag does
 				// not cause audible jumps.
-				if(Mathf.Abs(pos1-pos2) > 2.0f)
+				if(Mathf.Abs(ballPosition-musicPosition) > 2.0f)
 				{
 					// Inverse of the mapping above: x of 10.17 seeks to about 3000.
 					AndroidNativeMusic.SeekTo((int)(CGame.gamelogic.ball.transform.position.x*100.0f/0.33898306f));
@@ -203,9 +203,9 @@ public class GIUAudioPlayer : MonoBehaviour {
 		}
 	}
 	
-	IEnumerator PlayScheduledEnumerator(float p, AudioSource audio)
+	IEnumerator PlayScheduledEnumerator(float scheduledTime, AudioSource audio)
 	{
-		yield return new WaitForSeconds(p);
+		yield return new WaitForSeconds(scheduledTime);
 		
 		// After the delay the clip is always played as music, whatever sound flag was given.
 		Play(audio, false, false);

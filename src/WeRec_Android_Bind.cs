@@ -65,14 +65,14 @@ public class WeRec_Android_Bind : MonoBehaviour
                 Debug.Log("werec: activityContext init success!!!");
             }
 			
-            using (AndroidJavaClass cls_UnityPlayer = new AndroidJavaClass("com.belvalio.recordsdk.WeRecFloatView"))
+            using (AndroidJavaClass floatViewClass = new AndroidJavaClass("com.belvalio.recordsdk.WeRecFloatView"))
             {
                 // A constructed AndroidJavaClass is never null in C#, so this branch is always
                 // taken; a missing Java class surfaces as an exception instead.
-                if (cls_UnityPlayer != null)
+                if (floatViewClass != null)
                 {
 					Debug.Log("werec: Init value gameId " + gameId + " and appName " + appName);
-					recordSdkInstance = cls_UnityPlayer.CallStatic<AndroidJavaObject>("getInstance");
+					recordSdkInstance = floatViewClass.CallStatic<AndroidJavaObject>("getInstance");
 					Debug.Log("werec: call getInstance success!!!");
 					recordSdkInstance.Call("initRecordView", activityContext, gameId, enableShowFloat);
 					recordSdkInstance.Call("onResume");
@@ -119,8 +119,8 @@ public class WeRec_Android_Bind : MonoBehaviour
     {
         if (type.Equals("Pre") || type.Equals("Post"))
         {
-            GameObject clear = GameObject.Find("WeRec" + type + "Camera");
-            if (clear == null)
+            GameObject existingCamera = GameObject.Find("WeRec" + type + "Camera");
+            if (existingCamera == null)
             {
                 GameObject werecGameObject = new GameObject();
                 Camera c = (Camera)werecGameObject.AddComponent("Camera");

@@ -50,12 +50,12 @@ public class WeRec_Android_Customize : MonoBehaviour
                 Debug.Log("werec: activityContext init success!!!");
             }
 			
-            using (AndroidJavaClass cls_UnityPlayer = new AndroidJavaClass("com.belvalio.recordsdk.WeRecFloatView"))
+            using (AndroidJavaClass floatViewClass = new AndroidJavaClass("com.belvalio.recordsdk.WeRecFloatView"))
             {
-                if (cls_UnityPlayer != null)
+                if (floatViewClass != null)
                 {
 					Debug.Log("werec: Init value gameId " + gameId + " and appName " + appName);
-					recordSdkInstance = cls_UnityPlayer.CallStatic<AndroidJavaObject>("getInstance");
+					recordSdkInstance = floatViewClass.CallStatic<AndroidJavaObject>("getInstance");
 					Debug.Log("werec: call getInstance success!!!");
                 }
                 else
@@ -92,8 +92,8 @@ public class WeRec_Android_Customize : MonoBehaviour
     {
         if (type.Equals("Pre") || type.Equals("Post"))
         {
-            GameObject clear = GameObject.Find("WeRec" + type + "Camera");
-            if (clear == null)
+            GameObject existingCamera = GameObject.Find("WeRec" + type + "Camera");
+            if (existingCamera == null)
             {
                 GameObject werecGameObject = new GameObject();
                 Camera c = (Camera)werecGameObject.AddComponent("Camera");
