@@ -25,8 +25,7 @@ public static class AndroidNativeAudioPlayer {
   /// </summary>
   public static void Load(string clipName, string extersion = ".wav") {
     if (!soundIDs.ContainsKey(clipName)) {
-      int tempID = AndroidNativeAudio.load(clipName + extersion);
-      soundIDs.Add(clipName, tempID);
+      soundIDs.Add(clipName, AndroidNativeAudio.load(clipName + extersion));
     }
   }
 
