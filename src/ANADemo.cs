@@ -16,7 +16,7 @@ public class ANADemo : MonoBehaviour {
         soundID = new int[21];
         // Sound files are numbered 01 to 21 and zero-padded below 10. Index i-1 holds file i, e.g.
         // i=7 loads "Impossiball-07.wav" into soundID[6].
-        for(int i = 1; i <= 21; i++) {
+        for(int i = 1; i <= soundID.Length; i++) {
             if(i < 10) {
                 soundID[i-1] = AndroidNativeAudio.load("GIU Music/Impossiball-0"+i+".wav");
             }
@@ -50,6 +50,6 @@ public class ANADemo : MonoBehaviour {
             streamID = AndroidNativeAudio.play(soundID[actualSubMusicIndex++], 1, 1, 1, 0, 1);
             // Each segment waits 5.19 s before the next one starts.
             yield return new WaitForSeconds(subMusicLength+0.19f);
-        } while(actualSubMusicIndex < 21);
+        } while(actualSubMusicIndex < soundID.Length);
     }
 }
